@@ -61,14 +61,13 @@ namespace AlsaRo
             }
 
             Image img = Image.FromFile(filePath);
-            Bitmap td = (Bitmap)img;
 
             e.Graphics.SmoothingMode = SmoothingMode.HighQuality;
             e.Graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
             e.Graphics.CompositingQuality = CompositingQuality.HighQuality;
             e.Graphics.PixelOffsetMode = PixelOffsetMode.Half;
 
-            e.Graphics.DrawImage(td, 0, 0, width, height);
+            e.Graphics.DrawImage(img, 0, 0, width, height);
 
             img.Dispose();
         }
