@@ -37,7 +37,7 @@ namespace AlsaRo
                     }
                 };
 
-                printDoc.PrintPage += new PrintPageEventHandler(PrintDocument_PrintPage);
+                printDoc.PrintPage += PrintDocument_PrintPage;
                 printDoc.Print();
             }
             catch (System.Exception ex)
