@@ -159,7 +159,7 @@ namespace AlsaRo
             }
             else
             {
-                landscape = (Boolean)input.landscape;
+                landscape = input.landscape;
             }
         }
 
