@@ -108,7 +108,7 @@ namespace AlsaRo
                 throw new Exception("打印失败：纸张尺寸错误：width");
             }
 
-            width = mm2inin(input.width);
+            width = mmToHundredthsInch(input.width);
 
             if (width <= 0)
             {
@@ -120,7 +120,7 @@ namespace AlsaRo
                 throw new Exception("打印失败：纸张尺寸错误：height");
             }
 
-            height = mm2inin(input.height);
+            height = mmToHundredthsInch(input.height);
 
             if (height <= 0)
             {
@@ -178,7 +178,7 @@ namespace AlsaRo
         /// </summary>
         /// <param name="mm"></param>
         /// <returns></returns>
-        private int mm2inin(int mm)
+        private int mmToHundredthsInch(int mm)
         {
             return (int)Math.Ceiling(((float)Math.Round(mm / 25.4f, 2)) * 100);
         }
